@@ -47,10 +47,10 @@ namespace GardaNix.GSLib
 
             buff = new byte[bufSize];
             // The first fill happens here, so Peek can inspect buff right after construction.
-            nReadLen = stream.Read(buff, 0, bufSize);
+            nReadLen = stream.ReadAtLeast(buff, bufSize, false);
 
-            // A short read is taken as the end of input, and Peek stops refilling once bEOF is
-            // set.
+            // Each fill reads until the buffer is full or the stream ends, so a fill shorter than
+            // the buffer marks the end of input, and Peek stops refilling once bEOF is set.
             if (nReadLen < bufSize)
                 bEOF = true;
             else
@@ -87,18 +87,18 @@ namespace GardaNix.GSLib
 
                 System.Array.Copy(buff, nStartPos, newBuf, 0, restLen);
 
-                nReadLen = restLen + stream.Read(newBuf, restLen, bufSize - restLen);
+                nReadLen = restLen + stream.ReadAtLeast(newBuf.AsSpan(restLen), bufSize - restLen, false);
 
                 buff = newBuf;
             }
             else
             {
                 // Nothing is left to keep, so the existing buffer is refilled in place.
-                nReadLen = stream.Read(buff, 0, bufSize);
+                nReadLen = stream.ReadAtLeast(buff, bufSize, false);
             }
 
-            // bEOF is only set here and never cleared, so after one short read the reader treats
-            // the stream as finished.
+            // bEOF is only set here and never cleared: a fill that stops short of the buffer has
+            // reached the end of the stream.
             if (nReadLen < bufSize)
                 bEOF = true;
 

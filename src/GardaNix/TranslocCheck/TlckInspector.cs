@@ -118,13 +118,10 @@ namespace GardaNix.TranslocCheck
 				writer.WriteChimericSpace();
 
 				nAssCnt += ctg.GetReadCount();
-				// The filtered read count is used when available, otherwise all translocated
-				// reads. This must match the AF/RD records written below from
-				// listFoundReadsFiltered.
-				if (ctg.listFoundReadsFiltered.Count>0)
-					nPepCnt += ctg.listFoundReadsFiltered.Count;
-				else
-					nPepCnt += ctg.GetReadTranslocCount();
+				// The copies of the reads that cross the junction; GetReadTranslocCount also
+				// refills listFoundReadsFiltered, whose AF/RD records below are written once per
+				// copy, so this must match them.
+				nPepCnt += ctg.GetReadTranslocCount();
 			}
 
 			int total=listChimericContig.Count;

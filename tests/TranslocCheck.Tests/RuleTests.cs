@@ -1,0 +1,107 @@
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using GardaNix.GSLib;
+using Xunit;
+
+namespace GardaNix.TranslocCheck.Tests
+{
+    public class RuleTests
+    {
+        /// <summary>
+        /// A contig whose left part is 100 bases, with 20-base reads paired at the given
+        /// positions (position1, position2, position1, position2, ...).
+        /// </summary>
+        [Theory]
+        [InlineData(true, 10, 50, 80, 110, 70, 120, 120, 160)]
+        [InlineData(false, 10, 50, 80, 110, 120, 160)]
+        [InlineData(false, 80, 110, 70, 120, 120, 160)]
+        [InlineData(false, 10, 50, 80, 110, 70, 120)]
+        [InlineData(false, 10, 50, 98, 178, 97, 177, 120, 160)]
+        [InlineData(false, 10, 50, 98, 178, 2, 82, 120, 160)]
+        public void CheckChimericNeedsCrossingLeftAndRightPairsInBalance(bool expected, params int[] positions)
+        {
+            EbarParas paras = new EbarParas();
+            DataHouse dh = new DataHouse(paras);
+            ReadSetMem readSet = new ReadSetMem(positions.Length);
+            for (int id = 1; id <= positions.Length; id++)
+                readSet.PutRead(id, new CompactString(new string('A', 20)));
+            dh.readSet = readSet;
+            TranslocInfo tlci = new TranslocInfo { ContigName = ">c", Path1To = 100, Path2From = 101, Path2To = 200 };
+            ChimericContig ctg = new ChimericContig(dh, paras, tlci, new Sequence { caption = ">c", bases = new string('A', 200) });
+            for (int i = 0; i < positions.Length; i += 2)
+                ctg.listFoundPairs.Add(new ReadPairPosition(i + 1, i + 2, 1, positions[i], positions[i + 1], 20, 20));
+
+            Assert.Equal(expected, ctg.CheckChimeric());
+        }
+
+        private static TlckIndexing Indexing(string translocText, out EbarParas paras, out DataHouse dh)
+        {
+            paras = new EbarParas();
+            paras.strTranslocFile = Path.GetTempFileName();
+            File.WriteAllText(paras.strTranslocFile, translocText);
+            dh = new DataHouse(paras);
+            return new TlckIndexing(paras, dh, null);
+        }
+
+        [Fact]
+        public void ReadTranslocFileOrdersPathsByQueryAndSkipsOnePathRecords()
+        {
+            string twoPaths = ">ctgA len=600\nPaths (2): *** Possible translocation ***\n"
+                + "  Path 1: query 301..600 (300 bp) => chr chr7:1..300 (300 bp)\n"
+                + "  Path 2: query 1..300 (300 bp) => chr chr2:5..304 (300 bp)\n\n";
+            string onePath = ">ctgB len=300\nPaths (1):\n  Path 1: query 1..300 (300 bp) => chr chr3:1..300 (300 bp)\n\n";
+
+            TlckIndexing indexing = Indexing(onePath + twoPaths + onePath, out EbarParas paras, out DataHouse dh);
+            Assert.True(indexing.ReadTranslocFile());
+            TranslocInfo tlci = Assert.Single(dh.listTransloc);
+            Assert.Equal(">ctgA len=600", tlci.ContigName);
+            Assert.StartsWith("Paths (2)", tlci.PathsInfo);
+            Assert.Equal(new object[] { 1, 300, "chr chr2:5..304 (300 bp)", 301, 600, "chr chr7:1..300 (300 bp)" },
+                new object[] { tlci.Path1From, tlci.Path1To, tlci.Path1ChrMap, tlci.Path2From, tlci.Path2To, tlci.Path2ChrMap });
+
+            Assert.False(Indexing(onePath, out paras, out dh).ReadTranslocFile());
+        }
+
+        [Fact]
+        public void ReadContigFileFailsWhenAPathRunsPastTheContig()
+        {
+            TlckIndexing indexing = Indexing(">ctg1 len=600\nPaths (2):\n  Path 1: query 1..300 (300 bp) => a\n  Path 2: query 301..601 (301 bp) => b\n",
+                out EbarParas paras, out DataHouse dh);
+            paras.strContigFile = Path.GetTempFileName();
+            File.WriteAllText(paras.strContigFile, ">ctg1 len=600\n" + new string('A', 600) + "\n");
+
+            Assert.True(indexing.ReadTranslocFile());
+            Assert.False(indexing.ReadContigFile());
+        }
+
+        [Theory]
+        [InlineData(3, true)]
+        [InlineData(2, false)]
+        public void StoredDataZipCountsOnlyWithThreeEntries(int entries, bool valid)
+        {
+            string name = "stored" + entries;
+            string zipPath = Path.Combine(Directory.GetCurrentDirectory(), name + ".zip");
+            using (ZipArchive zip = ZipFile.Open(zipPath, ZipArchiveMode.Create))
+                for (int i = 0; i < entries; i++)
+                    zip.CreateEntry("part" + i);
+            EbarParas paras = new EbarParas();
+
+            paras.Config(new[] { "-d", name });
+
+            File.Delete(zipPath);
+            Assert.Equal(valid, paras.bValidStoredZipFile);
+        }
+
+        [Fact]
+        public void SNPLociListTheBaseThatReadsDisagreeOn()
+        {
+            OverlapString overlap = new OverlapString("ACGTACGT", 10);
+            overlap.InsertRead(0, "ACGAACGT", 4);
+
+            SNPLocus snp = Assert.Single(overlap.GetSNPLociFromLeft());
+            Assert.Equal(new object[] { 4, 'T', 'A', 10, 4 },
+                new object[] { snp.position, snp.baseCalled, snp.baseAlternative, snp.countCalled, snp.countAlternative });
+        }
+    }
+}
