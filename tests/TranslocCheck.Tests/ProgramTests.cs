@@ -125,6 +125,30 @@ namespace GardaNix.TranslocCheck.Tests
             Assert.InRange(sense2, 1, all - 1);
         }
 
+        /// <summary>
+        /// Every third read 1 gets its 4th base changed, one difference each, well within the
+        /// error tolerance: the forward and backward lookups must still place those reads.
+        /// </summary>
+        [Fact]
+        public void ReadsWithOneErrorAreStillPlaced()
+        {
+            using Workspace ws = new Workspace();
+            int sense1 = PairTotal(ws, "-1");
+            string[] lines = ws.Read("reads_1.fq").Split('\n');
+            for (int r = 0; 4 * r + 1 < lines.Length; r += 3)
+            {
+                char[] bases = lines[4 * r + 1].ToCharArray();
+                bases[3] = bases[3] switch { 'A' => 'C', 'C' => 'G', 'G' => 'T', 'T' => 'A', _ => bases[3] };
+                lines[4 * r + 1] = new string(bases);
+            }
+            File.WriteAllText(Path.Combine(ws.Dir, "reads_1.fq"), string.Join("\n", lines));
+
+            Assert.Equal(118, PairTotal(ws));
+            Assert.Equal(sense1, PairTotal(ws, "-1"));
+            ws.Run(With("-S"));
+            Assert.Equal(238, ws.AssertAce("contigs_read.ace", 1));
+        }
+
         [Fact]
         public void SingleModeOnStrandSpecificDataReportsTheFusion()
         {

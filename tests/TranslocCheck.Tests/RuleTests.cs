@@ -35,6 +35,34 @@ namespace GardaNix.TranslocCheck.Tests
             Assert.Equal(expected, ctg.CheckChimeric());
         }
 
+        [Fact]
+        public void ToleranceOfTwoEqualLengthsIsThatOfOneLength()
+        {
+            Assert.Equal(4, Matching.ToleranceErrors(40, 10));
+            Assert.Equal(4, Matching.ToleranceErrors(40, 40, 10));
+        }
+
+        /// <summary>
+        /// Read 1 crosses the junction at L 100 and read 2 starts at L, so read 2 follows the "*".
+        /// </summary>
+        [Fact]
+        public void PairSequencePutsReadTwoStartingAtTheJunctionAfterTheMark()
+        {
+            EbarParas paras = new EbarParas();
+            DataHouse dh = new DataHouse(paras);
+            ReadSetMem readSet = new ReadSetMem(2);
+            // A positive read ID reads the stored bases reverse complemented.
+            readSet.PutRead(1, new CompactString(new string('C', 20)));
+            readSet.PutRead(2, new CompactString("CCCCCCCCCCAAAAAAAAAA"));
+            dh.readSet = readSet;
+            TranslocInfo tlci = new TranslocInfo { ContigName = ">c", Path1To = 100, Path2From = 101, Path2To = 200 };
+            ChimericContig ctg = new ChimericContig(dh, paras, tlci, new Sequence { caption = ">c", bases = new string('A', 200) });
+
+            string pair = ctg.GetChimericPairSequence(new ReadPairPosition(1, 2, 1, 90, 100, 20, 20));
+
+            Assert.Equal(new string('G', 10) + "*TTTTTTTTTTGGGGGGGGGG", pair);
+        }
+
         private static TlckIndexing Indexing(string translocText, out EbarParas paras, out DataHouse dh)
         {
             paras = new EbarParas();

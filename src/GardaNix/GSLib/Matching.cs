@@ -17,9 +17,8 @@ namespace GardaNix.GSLib
     {
        
         /// <summary>
-        /// Uses the shorter length m. (m - 1 + m) &gt;&gt; 1 equals m - 1 for positive m, which is
-        /// then divided by errorTol, so errorTol must not be zero. Example: lengths 36 and 40 with
-        /// errorTol 10 give 35 / 10 = 3.
+        /// Uses the shorter length m, divided by errorTol as in the one-length overload, so
+        /// errorTol must not be zero. Example: lengths 36 and 40 with errorTol 10 give 36 / 10 = 3.
         /// </summary>
         public static int ToleranceErrors(int nLen1, int nLen2, int errorTol)
         {
@@ -29,7 +28,7 @@ namespace GardaNix.GSLib
             else
                 nLenMin = nLen2;
 
-            int result = ((nLenMin - 1 + nLenMin) >> 1) / errorTol;
+            int result = nLenMin / errorTol;
 
             return result;
         }

@@ -219,52 +219,51 @@ namespace GardaNix.TranslocCheck
                             }
                         }
                     }
+                }
 
-                    // Now do it from the end of the sequence
-                    int posEnd = strSequence.Length - i;
-                    // The backward pass mirrors the forward one on the prefix ending at posEnd and
-                    // uses that prefix's last indexLen bases as the index. For example, length 300
-                    // at i 0 gives posEnd 300 and index bases 288 to 299. It runs only when the
-                    // forward lookup at the same i returned a list.
-                    string strSearchingLeft = strSequence.Substring(0, posEnd);
-                    strIndex = strSearchingLeft.Substring(strSearchingLeft.Length - paras.indexLen);
+                // Now do it from the end of the sequence
+                int posEnd = strSequence.Length - i;
+                // The backward pass mirrors the forward one on the prefix ending at posEnd and
+                // uses that prefix's last indexLen bases as the index. For example, length 300
+                // at i 0 gives posEnd 300 and index bases 288 to 299.
+                string strSearchingLeft = strSequence.Substring(0, posEnd);
+                strIndex = strSearchingLeft.Substring(strSearchingLeft.Length - paras.indexLen);
 
-                    idxCode = IntCoding.IndexStringToCode(false, strIndex);
-                    followers = dh.GetLeftFollowers(idxCode);
+                idxCode = IntCoding.IndexStringToCode(false, strIndex);
+                followers = dh.GetLeftFollowers(idxCode);
 
-                    if (followers != null)
+                if (followers != null)
+                {
+                    string strSearched = strSearchingLeft.Substring(0, strSearchingLeft.Length - paras.indexLen);
+
+                    foreach (int readID in followers)
                     {
-                        strSearched = strSearchingLeft.Substring(0, strSearchingLeft.Length - paras.indexLen);
+                        if (readAlignedPool.ContainsKey(readID)) continue; // it has been used
 
-                        foreach (int readID in followers)
+                        string strRead = readCache.GetReadString(readID);
+                        string strReadWithoutID = strRead.Substring(0, strRead.Length - paras.indexLen);
+                        int expected = dh.GetReadCount(readID);
+                        int tolerance = Matching.ToleranceErrors(strSearched.Length, strReadWithoutID.Length, paras.errorTol);
+                        int error = Matching.MatchChildLeft(strSearched, strReadWithoutID);
+                        // if there is a decent match
+                        if (error <= tolerance)
                         {
-                            if (readAlignedPool.ContainsKey(readID)) continue; // it has been used
+                            // The read's end is aligned to posEnd, so its start is posEnd
+                            // minus its full length. For example, posEnd 300 and a 50-base
+                            // read give 250.
+                            int posLeft = posEnd - strRead.Length;
 
-                            string strRead = readCache.GetReadString(readID);
-                            string strReadWithoutID = strRead.Substring(paras.indexLen);
-                            int expected = dh.GetReadCount(readID);
-                            int tolerance = Matching.ToleranceErrors(strSearched.Length, strReadWithoutID.Length, paras.errorTol);
-                            int error = Matching.MatchChildLeft(strSearched, strReadWithoutID);
-                            // if there is a decent match
-                            if (error <= tolerance)
+                            if (error == 0 || dictForseeRight.ContainsKey(readID) || dictForseeLeft.ContainsKey(readID))
                             {
-                                // The read's end is aligned to posEnd, so its start is posEnd
-                                // minus its full length. For example, posEnd 300 and a 50-base
-                                // read give 250.
-                                int posLeft = posEnd - strRead.Length;
-
-                                if (error == 0 || dictForseeRight.ContainsKey(readID) || dictForseeLeft.ContainsKey(readID))
+                                if (!readAlignedPool.ContainsKey(readID))
                                 {
-                                    if (!readAlignedPool.ContainsKey(readID))
-                                    {
-                                        readAlignedPool.Add(readID, posLeft);
-                                        AddExpectation(readID);
-                                    }
+                                    readAlignedPool.Add(readID, posLeft);
+                                    AddExpectation(readID);
                                 }
-                                else if (!readFoundPool.ContainsKey(readID))
-                                {
-                                    readFoundPool.Add(readID, posLeft);
-                                }
+                            }
+                            else if (!readFoundPool.ContainsKey(readID))
+                            {
+                                readFoundPool.Add(readID, posLeft);
                             }
                         }
                     }
@@ -320,42 +319,42 @@ namespace GardaNix.TranslocCheck
                             listFoundReads.Add(rlc);
                         }
                     }
+                }
 
-                    // Now do it from the end of the sequence
-                    int posEnd = strSequence.Length - i;
-                    string strSearchingLeft = strSequence.Substring(0, posEnd);
-                    strIndex = strSearchingLeft.Substring(strSearchingLeft.Length - paras.indexLen);
+                // Now do it from the end of the sequence
+                int posEnd = strSequence.Length - i;
+                string strSearchingLeft = strSequence.Substring(0, posEnd);
+                strIndex = strSearchingLeft.Substring(strSearchingLeft.Length - paras.indexLen);
 
-                    idxCode = IntCoding.IndexStringToCode(false, strIndex);
-                    followers = dh.GetLeftFollowers(idxCode);
+                idxCode = IntCoding.IndexStringToCode(false, strIndex);
+                followers = dh.GetLeftFollowers(idxCode);
 
-                    if (followers != null)
+                if (followers != null)
+                {
+                    string strSearched = strSearchingLeft.Substring(0, strSearchingLeft.Length - paras.indexLen);
+
+                    foreach (int readID in followers)
                     {
-                        strSearched = strSearchingLeft.Substring(0, strSearchingLeft.Length - paras.indexLen);
+                        if (readAlignedPool.ContainsKey(readID)) continue; // it has been used
 
-                        foreach (int readID in followers)
+                        string strRead = readCache.GetReadString(readID);
+                        // Here the index is the read's last indexLen bases, so those are
+                        // dropped before comparing the rest with the prefix before the index.
+                        string strReadWithoutID = strRead.Substring(0, strRead.Length - paras.indexLen);
+                        int expected = dh.GetReadCount(readID);
+                        int tolerance = Matching.ToleranceErrors(strSearched.Length, strReadWithoutID.Length, paras.errorTol);
+                        int error = Matching.MatchChildLeft(strSearched, strReadWithoutID);
+                        // if there is a decent match
+                        if (error <= tolerance)
                         {
-                            if (readAlignedPool.ContainsKey(readID)) continue; // it has been used
+                            // The start is posEnd minus the read length, the same way as in
+                            // ReconstructContig.
+                            int posLeft = posEnd - strRead.Length;
 
-                            string strRead = readCache.GetReadString(readID);
-                            // Here the index is the read's last indexLen bases, so those are
-                            // dropped before comparing the rest with the prefix before the index.
-                            string strReadWithoutID = strRead.Substring(0, strRead.Length - paras.indexLen);
-                            int expected = dh.GetReadCount(readID);
-                            int tolerance = Matching.ToleranceErrors(strSearched.Length, strReadWithoutID.Length, paras.errorTol);
-                            int error = Matching.MatchChildLeft(strSearched, strReadWithoutID);
-                            // if there is a decent match
-                            if (error <= tolerance)
-                            {
-                                // The start is posEnd minus the read length, the same way as in
-                                // ReconstructContig.
-                                int posLeft = posEnd - strRead.Length;
+                            readAlignedPool.Add(readID, posLeft);
 
-                                readAlignedPool.Add(readID, posLeft);
-
-                                ReadLocCount rlc = new ReadLocCount(readID, posLeft, expected);
-                                listFoundReads.Add(rlc);
-                            }
+                            ReadLocCount rlc = new ReadLocCount(readID, posLeft, expected);
+                            listFoundReads.Add(rlc);
                         }
                     }
                 }
@@ -770,10 +769,10 @@ namespace GardaNix.TranslocCheck
                 strPairSeqRight = strSeq2;
 
             // Read2 goes at its offset from read1, one further when read1 starts left of L and
-            // read2 starts after L, to leave room for the marker. For example, position1 100,
+            // read2 starts at or after L, to leave room for the marker. For example, position1 100,
             // position2 200 and L 150 give start 101.
             int start = rpp.position2 - rpp.position1;
-            if (rpp.position1 < this.strLeftTranscript.Length && rpp.position2 > this.strLeftTranscript.Length)
+            if (rpp.position1 < this.strLeftTranscript.Length && rpp.position2 >= this.strLeftTranscript.Length)
             {
                 start++;
             }
