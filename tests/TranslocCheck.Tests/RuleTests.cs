@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using GardaNix.GSLib;
 using Xunit;
 
@@ -8,6 +9,22 @@ namespace GardaNix.TranslocCheck.Tests
 {
     public class RuleTests
     {
+        /// <summary>
+        /// A 200-base contig whose left part is its first 100 bases, with the given reads stored
+        /// under IDs 1, 2, ...; a positive read ID reads the stored bases reverse complemented.
+        /// </summary>
+        private static ChimericContig Contig(params string[] storedReads)
+        {
+            EbarParas paras = new EbarParas();
+            DataHouse dh = new DataHouse(paras);
+            ReadSetMem readSet = new ReadSetMem(storedReads.Length);
+            for (int id = 1; id <= storedReads.Length; id++)
+                readSet.PutRead(id, new CompactString(storedReads[id - 1]));
+            dh.readSet = readSet;
+            TranslocInfo tlci = new TranslocInfo { ContigName = ">c", Path1To = 100, Path2From = 101, Path2To = 200 };
+            return new ChimericContig(dh, paras, tlci, new Sequence { caption = ">c", bases = new string('A', 200) });
+        }
+
         /// <summary>
         /// A contig whose left part is 100 bases, with 20-base reads paired at the given
         /// positions (position1, position2, position1, position2, ...).
@@ -21,14 +38,7 @@ namespace GardaNix.TranslocCheck.Tests
         [InlineData(false, 10, 50, 98, 178, 2, 82, 120, 160)]
         public void CheckChimericNeedsCrossingLeftAndRightPairsInBalance(bool expected, params int[] positions)
         {
-            EbarParas paras = new EbarParas();
-            DataHouse dh = new DataHouse(paras);
-            ReadSetMem readSet = new ReadSetMem(positions.Length);
-            for (int id = 1; id <= positions.Length; id++)
-                readSet.PutRead(id, new CompactString(new string('A', 20)));
-            dh.readSet = readSet;
-            TranslocInfo tlci = new TranslocInfo { ContigName = ">c", Path1To = 100, Path2From = 101, Path2To = 200 };
-            ChimericContig ctg = new ChimericContig(dh, paras, tlci, new Sequence { caption = ">c", bases = new string('A', 200) });
+            ChimericContig ctg = Contig(Enumerable.Repeat(new string('A', 20), positions.Length).ToArray());
             for (int i = 0; i < positions.Length; i += 2)
                 ctg.listFoundPairs.Add(new ReadPairPosition(i + 1, i + 2, 1, positions[i], positions[i + 1], 20, 20));
 
@@ -48,15 +58,7 @@ namespace GardaNix.TranslocCheck.Tests
         [Fact]
         public void PairSequencePutsReadTwoStartingAtTheJunctionAfterTheMark()
         {
-            EbarParas paras = new EbarParas();
-            DataHouse dh = new DataHouse(paras);
-            ReadSetMem readSet = new ReadSetMem(2);
-            // A positive read ID reads the stored bases reverse complemented.
-            readSet.PutRead(1, new CompactString(new string('C', 20)));
-            readSet.PutRead(2, new CompactString("CCCCCCCCCCAAAAAAAAAA"));
-            dh.readSet = readSet;
-            TranslocInfo tlci = new TranslocInfo { ContigName = ">c", Path1To = 100, Path2From = 101, Path2To = 200 };
-            ChimericContig ctg = new ChimericContig(dh, paras, tlci, new Sequence { caption = ">c", bases = new string('A', 200) });
+            ChimericContig ctg = Contig(new string('C', 20), "CCCCCCCCCCAAAAAAAAAA");
 
             string pair = ctg.GetChimericPairSequence(new ReadPairPosition(1, 2, 1, 90, 100, 20, 20));
 
