@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -121,6 +122,85 @@ namespace GardaNix.TranslocCheck.Tests
 
             File.Delete(zipPath);
             Assert.Equal(valid, paras.bValidStoredZipFile);
+        }
+
+        /// <summary>
+        /// The same read pair is seen in both orders: one pair unless the data are strand-specific.
+        /// </summary>
+        [Theory]
+        [InlineData(false, 1)]
+        [InlineData(true, 2)]
+        public void BuildCountsAPairSeenInBothOrdersOnceUnlessDirectional(bool directional, int pairs)
+        {
+            TlckIndexing indexing = Indexing("", out EbarParas paras, out DataHouse dh);
+            paras.bDirectional = directional;
+            string read1 = "ACGTTGCAACGTTGCAGG", read2 = "TTGACCATGGTCAACCTA";
+            ReadSource source = new ReadSource { fileName1 = Path.GetTempFileName(), fileName2 = Path.GetTempFileName() };
+            File.WriteAllText(source.fileName1, read1 + "\n" + read2 + "\n");
+            File.WriteAllText(source.fileName2, read2 + "\n" + read1 + "\n");
+            paras.listReadSource = new List<ReadSource> { source };
+
+            Assert.True(indexing.Build());
+            Assert.Equal(pairs, dh.pairCount);
+        }
+
+        /// <summary>
+        /// A full rescan (here through Join) that finds G or T level with the leader marks a tie.
+        /// </summary>
+        [Theory]
+        [InlineData('G')]
+        [InlineData('T')]
+        public void RescanMarksATieWithTheLeader(char other)
+        {
+            Base tally = new Base('A', 5);
+            tally.Join(new Base(other, 5));
+
+            Assert.False(tally.Monochroic());
+        }
+
+        [Fact]
+        public void CompactStringsOfDifferentLengthsAreOrderedAndNeverEqual()
+        {
+            CompactString shorter = new CompactString("ACGTAC"), longer = new CompactString("ACGTACA");
+            CompactComparer order = new CompactComparer();
+            CompactEqualityComparer equality = new CompactEqualityComparer();
+
+            Assert.Equal(new[] { -1, 1 }, new[] { order.Compare(shorter, longer), order.Compare(longer, shorter) });
+            Assert.False(equality.Equals(longer, shorter));
+            Assert.False(equality.Equals(new CompactString("A"), new CompactString("AA")));
+        }
+
+        [Fact]
+        public void IntCodeFromHeadSkipsAnNBeforeTheWindow()
+        {
+            Assert.Equal(27, new CompactString("NACGT").ToIntCodeFromHead(1, 4));
+            Assert.Equal(-1, new CompactString("NACGT").ToIntCodeFromHead(0, 4));
+        }
+
+        [Fact]
+        public void OutputOfAnOverlapWithNoBoldPositionIsEmpty()
+        {
+            Assert.Equal("", new OverlapString("ACGT", 1).Output());
+        }
+
+        [Fact]
+        public void CoverageSvgPathUsesPointDecimalsUnderACommaLocale()
+        {
+            CultureInfo saved = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            string path = Path.GetTempFileName();
+            try
+            {
+                SimpleSVGWriter svg = new SimpleSVGWriter(path);
+                svg.WriteContigCoverage("a", "c", 1, new[] { 4, 8 }, 6, 0, 8, 1, 0);
+                svg.Close();
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = saved;
+            }
+
+            Assert.Contains("d=\"M10,220.00\n L 410.00  0.00\"/>", File.ReadAllText(path).Replace("\r", ""));
         }
 
         [Fact]

@@ -192,6 +192,7 @@ namespace GardaNix.GSLib
             {
                 int maxIndex = MaxIndex();
                 if (maxIndex == 2) select = 2;
+                tie++;
             }
             if (stat[3] > v)
             {
@@ -203,6 +204,7 @@ namespace GardaNix.GSLib
             {
                 int maxIndex = MaxIndex();
                 if (maxIndex == 3) select = 3;
+                tie++;
             }
             // Marks the tie with index - 4, which MaxIndex undoes.
             if (tie > 1)

@@ -12,16 +12,16 @@ namespace GardaNix.GSLib
              * 0 (x is equal to y)
              * 1 (x is greater than y).
              */
-            for(int ii = 0; ii < x.Chars.Length; ++ii)
+            for(int ii = 0; ii < x.Chars.Length && ii < y.Chars.Length; ++ii)
             {
-                // The ordering matches CompactString.CompareTo, with the same rule that y must
-                // have at least as many chars as x.
+                // The ordering matches CompactString.CompareTo: the packed chars they share
+                // first, then the shorter sequence first.
                 if(x.Chars[ii] < y.Chars[ii])
                     return -1;
                 else if(x.Chars[ii] > y.Chars[ii])
                     return  1;
             }
-            return 0;
+            return x.RawLength.CompareTo(y.RawLength);
         }
 
     }

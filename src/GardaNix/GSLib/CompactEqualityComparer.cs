@@ -14,8 +14,10 @@ namespace GardaNix.GSLib
     {
         public bool Equals(CompactString x, CompactString y)
         {
-            // Only the packed chars are compared, not RawLength; padded zeros in the last char
-            // equal 'A', so "A" and "AA" compare equal. y needs at least as many chars as x.
+            // RawLength is compared first, since padded zeros in the last char equal 'A' and
+            // would make "A" and "AA" equal; then the packed chars.
+            if(x.RawLength != y.RawLength)
+                return false;
             for(int ii = 0; ii < x.Chars.Length; ++ii)
             {
                 if(x.Chars[ii] != y.Chars[ii])

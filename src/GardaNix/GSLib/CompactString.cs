@@ -206,6 +206,8 @@ namespace GardaNix.GSLib
         {
             // Only the last one or two chars feed the hash, so sequences that differ only earlier
             // collide; equal Chars always give equal hashes.
+            if (Chars.Length == 0)
+                return 0;
             if (Chars.Length < 2)
                 return 12223 * Chars[0];
             else
@@ -440,12 +442,12 @@ namespace GardaNix.GSLib
                 for (int mulFactor = 3125; mulFactor >= 1 && from < begin + nCodeLen; mulFactor /= 5, from++)
                 {
                     int quotient = charcode / mulFactor;
-                    if (quotient == 4) // meaning: N, cancels the return value.
-                        return -1;
-
                     charcode -= quotient * mulFactor;
                     if (from >= begin)
                     {
+                        if (quotient == 4) // meaning: N, cancels the return value.
+                            return -1;
+
                         // Each base takes two bits, first base highest; e.g. "GT" gives (2<<2)+3 =
                         // 11. Over 15 bases overflows int.
                         res = res << 2;
@@ -700,9 +702,9 @@ namespace GardaNix.GSLib
         */
         public int CompareTo(CompactString y)
         {
-            // Plain char order gives a sort over packed bases; only this instance's length is
-            // walked, so y must have at least as many chars.
-            for (int i = 0; i < this.Chars.Length; ++i)
+            // Plain char order gives a sort over packed bases; where the chars they share are
+            // equal, the shorter sequence comes first.
+            for (int i = 0; i < this.Chars.Length && i < y.Chars.Length; ++i)
             {
                 if (this.Chars[i] > y.Chars[i])
                 {
@@ -713,7 +715,7 @@ namespace GardaNix.GSLib
                     return -1;
                 }
             }
-            return 0;
+            return this.RawLength.CompareTo(y.RawLength);
         }
     }
 }

@@ -572,11 +572,11 @@ namespace GardaNix.GSLib
             for (; localBase1 != null; localBase1 = localBase1.Next)
                 if (localBase1.Value.IsBold() == false) shakingHead++;
                 else break;
-            for (; localBase2 != localBase1; localBase2 = localBase2.Previous)
+            for (; localBase1 != null && localBase2 != localBase1; localBase2 = localBase2.Previous)
                 if (localBase2.Value.IsBold() == false) shakingTail++;
                 else break;
-            // If no position is bold, both counts cover everything except that the tail walk does
-            // not run, giving length 0.
+            // If no position is bold, the head count covers everything and the tail walk does not
+            // run, giving length 0.
             char[] chars = new char[linkBase.Count - shakingHead - shakingTail];
             for (int i = 0; i < chars.Length; i++)
             {

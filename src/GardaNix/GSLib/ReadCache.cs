@@ -26,21 +26,24 @@ namespace GardaNix.GSLib
         {
             string result = null;
 
-            // The mutex makes check and add one step, so two threads asking for the same new ID
-            // don't both add it, which would make Add throw on the duplicate.
+            // The mutex makes check, add and lookup one step, so two threads asking for the same
+            // new ID don't both add it, which would make Add throw on the duplicate, and
+            // RemoveRead can't drop the entry before it is read.
             mutRead.WaitOne();
             if (dictReadStr.ContainsKey(readID) == false)
                 dictReadStr.Add(readID, GetRead(readID).ToString());
+            result = dictReadStr[readID];
             mutRead.ReleaseMutex();
 
-            result = dictReadStr[readID];
             return result;
         }
 
         public void RemoveRead(int readID)
         {
             //当read不再需要时调用此函数，以节约内存
+            mutRead.WaitOne();
             dictReadStr.Remove(readID);
+            mutRead.ReleaseMutex();
         }
 
         public SeqRead GetRead(int id)

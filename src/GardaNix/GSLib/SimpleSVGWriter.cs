@@ -38,7 +38,7 @@ namespace GardaNix.GSLib
             // from position 1, and the appended quote and tag close the d attribute that this line
             // leaves open.
             double startY = 440d * (1d - arrCoverage[0] / maxCoverage);
-            sw.WriteLine("<path fill=\"none\" stroke=\"#000000\" stroke-miterlimit=\"10\" d=\"M10,{0,5:0.00}", startY);
+            sw.WriteLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "<path fill=\"none\" stroke=\"#000000\" stroke-miterlimit=\"10\" d=\"M10,{0,5:0.00}", startY));
 
             System.Text.StringBuilder pathBuilder = new System.Text.StringBuilder();
             double stepX = 800d / arrCoverage.Length;
@@ -48,7 +48,7 @@ namespace GardaNix.GSLib
             {
                 x = 10d + stepX * pos;
                 y = 440d * (1d - arrCoverage[pos] / maxCoverage);
-                pathBuilder.Append(string.Format(" L {0,5:0.00} {1,5:0.00}", x, y));
+                pathBuilder.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, " L {0,5:0.00} {1,5:0.00}", x, y));
             }
             pathBuilder.Append("\"/>");
             sw.WriteLine(pathBuilder.ToString());

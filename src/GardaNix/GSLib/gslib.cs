@@ -498,8 +498,8 @@ namespace GardaNix.GSLib
 		bool bIsDirectional;
 
 		/// <summary>
-		/// Raised only when AddPair stores a new key, so it counts distinct ordered pairs, not
-		/// their total sightings.
+		/// Raised only when AddPair stores a new key, so it counts distinct pairs (ordered ones in
+		/// a directional map), not their total sightings.
 		/// </summary>
 		public int MapCount = 0;
 		/// <summary>
@@ -621,8 +621,9 @@ namespace GardaNix.GSLib
 		// put a new pair
 		public void AddPair ( int rd1, int rd2 )
 		{
-			// Order matters: (3, 9) falls into cluster 57 and (9, 3) into 147, so the two are
-			// counted separately.
+			// In a directional map order matters: (3, 9) falls into cluster 57 and (9, 3) into
+			// 147, so the two are counted separately. Otherwise both are kept as (3, 9).
+			if ( !bIsDirectional && rd1 > rd2 ) { int t = rd1; rd1 = rd2; rd2 = t; }
 			int clusterNo = GetCluster ( rd1, rd2 );
 			string strMix = GetEncodedString ( rd1, rd2 );
 			PairInfo pairNo = MapTo ( clusterNo, strMix );
@@ -639,6 +640,7 @@ namespace GardaNix.GSLib
 		//  Get PairInfo of a pair
 		public PairInfo GetPairInfo ( int rd1, int rd2 )
 		{
+			if ( !bIsDirectional && rd1 > rd2 ) { int t = rd1; rd1 = rd2; rd2 = t; }
 			int clusterNo = GetCluster ( rd1, rd2 );
 			string strMix = GetEncodedString ( rd1, rd2 );
 			return MapTo ( clusterNo, strMix );
@@ -677,6 +679,7 @@ namespace GardaNix.GSLib
 
 		public bool ContainsKey (int rd1, int rd2 )
 		{
+			if ( !bIsDirectional && rd1 > rd2 ) { int t = rd1; rd1 = rd2; rd2 = t; }
 			// convert to unsigned integer
 			uint uRd1, uRd2;
 			if ( rd1 >= 0 )	uRd1 = (uint)rd1;
