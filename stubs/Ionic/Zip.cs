@@ -29,7 +29,7 @@ namespace Ionic.Zip
         public ZipEntry CurrentEntry { get; set; }
     }
 
-    public class ZipInputStream
+    public class ZipInputStream : System.IDisposable
     {
         private ZipArchive archive;
         private int nextIndex;
@@ -54,6 +54,11 @@ namespace Ionic.Zip
         public void Close()
         {
             archive.Dispose();
+        }
+
+        public void Dispose()
+        {
+            Close();
         }
     }
 }

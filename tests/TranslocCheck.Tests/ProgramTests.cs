@@ -73,6 +73,16 @@ namespace GardaNix.TranslocCheck.Tests
             chr9.AssertAce("contigs_chr9_read.ace", 1);
         }
 
+        [Fact]
+        public void OutputOptionNamesTheReport()
+        {
+            using Workspace ws = new Workspace();
+            ws.Run(With("-o", "chosen.txt"));
+
+            Assert.Contains(";>ctg1", ws.Read("chosen.txt"));
+            Assert.False(ws.Has("contigs.txt"));
+        }
+
         [Theory]
         [InlineData("No inputfile.", "-c", "contigs.fa", "-t", "contigs.transloc")]
         [InlineData("Odd inputfiles(1)", "reads_1.fq", "-c", "contigs.fa", "-t", "contigs.transloc")]

@@ -5,8 +5,7 @@ namespace GardaNix.TranslocCheck
 	public class InsertSizeCounter 
 	{
 		/// <summary>
-		/// This starts with numSize 1 and zero sums, so the first sample's average is diluted by
-		/// one empty count.
+		/// This starts with no samples and zero sums; Add brings them in.
 		/// </summary>
 		public InsertSizeCounter() {}
 
@@ -22,7 +21,7 @@ namespace GardaNix.TranslocCheck
 		/// <summary>
 		/// maxSize and minSize are only copied by Clone and are never updated by Add.
 		/// </summary>
-		public int numSize = 1;
+		public int numSize = 0;
 
 		public int maxSize = 0;
 

@@ -45,9 +45,10 @@ namespace GardaNix.TranslocCheck
         public List<string> listInFiles;
         public List<ReadSource> listReadSource;
         /// <summary>
-        /// strOutFile (result1+2.txt) is the path of file storing assembled contigs
+        /// strOutFile (result1+2.txt) is the path of file storing assembled contigs; unless -o
+        /// names it, Config sets it to the contig file's prefix plus .txt
         /// </summary>
-        public string strOutFile = "output.fa";
+        public string strOutFile;
         /// <summary>
         /// strCsvFile (result1+2.csv)  is the path of file storing summary of assembled contigs
         /// </summary>
@@ -567,15 +568,18 @@ namespace GardaNix.TranslocCheck
             strAcePairPath = strPrexix + "_pair.ace";
             strAceReadPath = strPrexix + "_read.ace";
 
-            strOutFile = strPrexix + ".txt";
+            if (strOutFile == null)
+            {
+                strOutFile = strPrexix + ".txt";
+            }
             return true;
         }
 
         private bool ValidateZipFile()
         {
             bool bResult = false;
-            FileStream rawStream = new FileStream(this.strDataFile, FileMode.Open);
-            Ionic.Zip.ZipInputStream zipInputStream = new Ionic.Zip.ZipInputStream(rawStream, true);
+            using FileStream rawStream = new FileStream(this.strDataFile, FileMode.Open);
+            using Ionic.Zip.ZipInputStream zipInputStream = new Ionic.Zip.ZipInputStream(rawStream, true);
 
             int cnt = 0;
             Ionic.Zip.ZipEntry ze = zipInputStream.GetNextEntry();
@@ -620,20 +624,20 @@ namespace GardaNix.TranslocCheck
 
         public string GetAcePairFilePath(int contigNo)
         {
-            if (this.strAceTranslocPath.IndexOf('/') >= 0)
+            if (this.strAcePairPath.IndexOf('/') >= 0)
             {
-                return String.Format("{0}/{1,6:000000}-pa.ace", strAceTranslocPath, contigNo);
+                return String.Format("{0}/{1,6:000000}-pa.ace", strAcePairPath, contigNo);
             }
-            return String.Format("{0}\\{1,6:000000}-pa.ace", strAceTranslocPath, contigNo);
+            return String.Format("{0}\\{1,6:000000}-pa.ace", strAcePairPath, contigNo);
         }
                                  
         public string GetAceReadFilePath(int contigNo)
         {
-            if (this.strAcePairPath.IndexOf('/') >= 0)
+            if (this.strAceReadPath.IndexOf('/') >= 0)
             {
-                return String.Format("{0}/{1,6:000000}-ra.ace", strAcePairPath, contigNo);
+                return String.Format("{0}/{1,6:000000}-ra.ace", strAceReadPath, contigNo);
             }
-            return String.Format("{0}\\{1,6:000000}-ra.ace", strAcePairPath, contigNo);
+            return String.Format("{0}\\{1,6:000000}-ra.ace", strAceReadPath, contigNo);
         }
 
         public string GetCoverageFilePath(int contigNo)

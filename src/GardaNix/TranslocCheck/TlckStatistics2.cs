@@ -118,14 +118,14 @@ namespace GardaNix.TranslocCheck
             SizeDecComparer comparer = new SizeDecComparer();
             listContigSize.Sort(comparer);
 		    int nBases = 0;
-		    // N50: contigs sorted longest first, summed until the total exceeds half the bases.
-		    // Example: sizes 50,30,20 with half 50: 50 is not above 50, and 80 is, so N50 is 30.
-		    int nHalf = nTotalContigBases / 2;
+		    // N50: contigs sorted longest first, summed until the total reaches half the bases,
+		    // rounded up. Example: sizes 50,30,20 with half 50: 50 reaches 50, so N50 is 50.
+		    int nHalf = (nTotalContigBases + 1) / 2;
             int i;
             for (i = 0; i < listContigSize.Count; i++)
             {
                 nBases += listContigSize[i];
-                if (nBases > nHalf) break;
+                if (nBases >= nHalf) break;
             }
             int nHalfContigNo = i ;
 

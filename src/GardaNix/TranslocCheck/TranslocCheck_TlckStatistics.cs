@@ -157,9 +157,9 @@ namespace GardaNix.TranslocCheck
            // N50
            for (ENx=0; ENx < listContigSize.Count; ENx++ ) {
                total += listContigSize[ENx];
-               // Stops at the first contig that takes the running total past half the bases, e.g.
-               // sizes 500, 300, 200 with total 1000 stop at 500, so N50 is 500 at rank 1.
-               if (total > nTotalContigBases/2)
+               // Stops at the first contig that takes the running total to at least half the bases,
+               // e.g. sizes 500, 300, 200 with total 1000 stop at 500, so N50 is 500 at rank 1.
+               if (2L * total >= nTotalContigBases)
                    break;                    
            }
 
