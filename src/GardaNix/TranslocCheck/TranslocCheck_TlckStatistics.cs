@@ -159,7 +159,7 @@ namespace GardaNix.TranslocCheck
                total += listContigSize[ENx];
                // Stops at the first contig that takes the running total to at least half the bases,
                // e.g. sizes 500, 300, 200 with total 1000 stop at 500, so N50 is 500 at rank 1.
-               if (2L * total >= nTotalContigBases)
+               if (total >= (nTotalContigBases + 1) / 2)
                    break;                    
            }
 
