@@ -680,7 +680,7 @@ namespace GardaNix.GSLib
         {
             int ii = 0;
 
-            int W = 0;
+            int nCount = 0;
             for (int k = 0; k < Chars.Length; ++k)
             {
                 int charCode = Chars[k] - 31;
@@ -688,12 +688,12 @@ namespace GardaNix.GSLib
                 {
                     int quotient = charCode / mulFactor;
                     if(quotient == 4)   // quotient equals to 4 only for 'N' nucleotide
-                        ++W;
+                        ++nCount;
                     charCode -= quotient * mulFactor;
                 }
             }
 
-            return W;
+            return nCount;
         }
         /* The member function returns
            -1 if this string instance precedes y in an implementation-defined sort order.

@@ -212,7 +212,7 @@ namespace GardaNix.GSLib
 		/// 6 with nLen 3 gives "ACG". A negative code gives a negative remainder, and that position
 		/// is left as '\0'.
 		/// </summary>
-		public static string CovertCodeToString(long code, int nLen)
+		public static string ConvertCodeToString(long code, int nLen)
 		{
 			char[] rawRead = new char[nLen];
 			int back;
@@ -242,7 +242,7 @@ namespace GardaNix.GSLib
 			return new string(rawRead);
 		}
 
-		public static string CovertCodeToString(int code, int nLen)
+		public static string ConvertCodeToString(int code, int nLen)
 		{
 			char[] rawRead = new char[nLen];
 			int back;

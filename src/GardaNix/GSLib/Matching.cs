@@ -150,40 +150,40 @@ namespace GardaNix.GSLib
 
             //if the weight of a replaced base equal to 0 ,the longer is common signaS,ting it is
 
-            int weightd = 0;
+            int k = 0;
             // A position counts as matched when the bases agree, when matchpattern has N and the
             // child has no N, or when matchpattern holds any other character such as B.
-            while (weightd < matchpattern.Length && weightd < childpattern.Length)
+            while (k < matchpattern.Length && k < childpattern.Length)
             {
-                bool tt = true;
-                switch (matchpattern[weightd])
+                bool matched = true;
+                switch (matchpattern[k])
                 {
                     case 'A':
-                        if (childpattern[weightd] != 'A')
-                            tt = false;
+                        if (childpattern[k] != 'A')
+                            matched = false;
                         break;
                     case 'C':
-                        if (childpattern[weightd] != 'C')
-                            tt = false;
+                        if (childpattern[k] != 'C')
+                            matched = false;
                         break;
                     case 'G':
-                        if (childpattern[weightd] != 'G')
-                            tt = false;
+                        if (childpattern[k] != 'G')
+                            matched = false;
                         break;
                     case 'T':
-                        if (childpattern[weightd] != 'T')
-                            tt = false;
+                        if (childpattern[k] != 'T')
+                            matched = false;
                         break;
                     case 'N':
-                        if (childpattern[weightd] == 'N')
-                            tt = false;
+                        if (childpattern[k] == 'N')
+                            matched = false;
                         break;
                 }
 
-                if (tt)
+                if (matched)
                     weight = weight + totalweight;
 
-                weightd++;
+                k++;
                 totalweight--;
             }
 
@@ -216,32 +216,32 @@ namespace GardaNix.GSLib
             while (d >= 0 && c >= 0)
             {
 
-                bool tt = true;
+                bool matched = true;
                 switch (matchpattern[d])
                 {
                     case 'A':
                         if (childpattern[c] != 'A')
-                            tt = false;
+                            matched = false;
                         break;
                     case 'C':
                         if (childpattern[c] != 'C')
-                            tt = false;
+                            matched = false;
                         break;
                     case 'G':
                         if (childpattern[c] != 'G')
-                            tt = false;
+                            matched = false;
                         break;
                     case 'T':
                         if (childpattern[c] != 'T')
-                            tt = false;
+                            matched = false;
                         break;
                     case 'N':
                         if (childpattern[c] == 'N')
-                            tt = false;
+                            matched = false;
                         break;
                 }
 
-                if (tt)
+                if (matched)
                     weight += totalweight;
 
                 c--;

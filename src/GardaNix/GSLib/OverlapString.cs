@@ -1158,26 +1158,26 @@ namespace GardaNix.GSLib
         public string HeadString(int nLen)
         {
             if (nLen > Length) nLen = Length;
-            char[] threeChars = new char[nLen];
-            LinkedListNode<Base> threeBases = linkBase.First;
+            char[] chars = new char[nLen];
+            LinkedListNode<Base> sb = linkBase.First;
             for (int i = 0; i < nLen; i++)
             {
-                threeChars[i] = threeBases.Value.ToChar();
-                threeBases = threeBases.Next;
+                chars[i] = sb.Value.ToChar();
+                sb = sb.Next;
             }
-            return new string(threeChars);
+            return new string(chars);
         }
         public string TailString(int nLen)
         {
             if (nLen > Length) nLen = Length;
-            char[] threeChars = new char[nLen];
-            LinkedListNode<Base> threeBases = linkBase.Last;
+            char[] chars = new char[nLen];
+            LinkedListNode<Base> sb = linkBase.Last;
             for (int i = nLen - 1; i >= 0; i--)
             {
-                threeChars[i] = threeBases.Value.ToChar();
-                threeBases = threeBases.Previous;
+                chars[i] = sb.Value.ToChar();
+                sb = sb.Previous;
             }
-            return new string(threeChars);
+            return new string(chars);
         }
         /// <summary>
         /// Returns the index of the first bold position from the head, or nLen if none is found
@@ -1185,23 +1185,23 @@ namespace GardaNix.GSLib
         /// </summary>
         public int HeadBoldOffset(int nLen)
         {
-            LinkedListNode<Base> threeBases = linkBase.First;
+            LinkedListNode<Base> sb = linkBase.First;
             int i = 0;
             for (; i < nLen; i++)
             {
-                if (threeBases.Value.IsBold()) break;
-                threeBases = threeBases.Next;
+                if (sb.Value.IsBold()) break;
+                sb = sb.Next;
             }
             return i;
         }
         public int TailBoldOffset(int nLen)
         {
-            LinkedListNode<Base> threeBases = linkBase.Last;
+            LinkedListNode<Base> sb = linkBase.Last;
             int i = 0;
             for (; i < nLen; i++)
             {
-                if (threeBases.Value.IsBold()) break;
-                threeBases = threeBases.Previous;
+                if (sb.Value.IsBold()) break;
+                sb = sb.Previous;
             }
             return i;
         }

@@ -82,17 +82,17 @@ namespace GardaNix.TranslocCheck {
         /// Both inputs must be sorted ascending; duplicates match one-for-one, and an empty input
         /// gives an empty result.
         /// </summary>
-        private List<int> Intersection(List<int> ListA, List<int> listB) { // intersection of two sorted list
+        private List<int> Intersection(List<int> listA, List<int> listB) { // intersection of two sorted list
             List<int> res = new List<int>(); // result list
             int i = 0;
             int j = 0;
-            while (i < ListA.Count && j < listB.Count) {
-                if (ListA[i] < listB[j]) {
+            while (i < listA.Count && j < listB.Count) {
+                if (listA[i] < listB[j]) {
                     i++;
-                } else if (ListA[i] > listB[j]) {
+                } else if (listA[i] > listB[j]) {
                     j++;
                 } else {
-                    res.Add(ListA[i]);
+                    res.Add(listA[i]);
                     i++;
                     j++;
                 }

@@ -264,7 +264,7 @@ namespace GardaNix.TranslocCheck
         /// <summary>
         /// =0,1,2; the output sequences are not permitted to be un-strand (default: 3 not specific).
         /// </summary>
-        public int StrainSpecType = 3;
+        public int StrandSpecType = 3;
         /// <summary>
         /// bVerbose: yes for diagnostic work
         /// </summary>
@@ -330,11 +330,11 @@ namespace GardaNix.TranslocCheck
                             ++i;
                             continue;
                         case '1':
-                            StrainSpecType = 1;
+                            StrandSpecType = 1;
                             bDirectional = true;
                             continue;
                         case '2':
-                            StrainSpecType = 2;
+                            StrandSpecType = 2;
                             bDirectional = true;
                             continue;
                         case 'a':
@@ -546,31 +546,31 @@ namespace GardaNix.TranslocCheck
             {
                 bSave = false;
             }
-            string strPrexix;
+            string strPrefix;
             int iPosition = strContigFile.IndexOf('.');
             if (iPosition <= 0)
             {
-                strPrexix = strContigFile;
+                strPrefix = strContigFile;
             }
             else
             {
-                strPrexix = strContigFile.Substring(0, iPosition);
+                strPrefix = strContigFile.Substring(0, iPosition);
             }
 
-            assemblyName = String.Format("{0}-{1}", strPrexix, timeStamp);
+            assemblyName = String.Format("{0}-{1}", strPrefix, timeStamp);
 
             if (strKeyword != null)
             {
-                strPrexix = strPrexix + "_" + strKeyword;
+                strPrefix = strPrefix + "_" + strKeyword;
             }
 
-            strAceTranslocPath = strPrexix + "_tloc.ace";
-            strAcePairPath = strPrexix + "_pair.ace";
-            strAceReadPath = strPrexix + "_read.ace";
+            strAceTranslocPath = strPrefix + "_tloc.ace";
+            strAcePairPath = strPrefix + "_pair.ace";
+            strAceReadPath = strPrefix + "_read.ace";
 
             if (strOutFile == null)
             {
-                strOutFile = strPrexix + ".txt";
+                strOutFile = strPrefix + ".txt";
             }
             return true;
         }

@@ -191,7 +191,7 @@ namespace GardaNix.TranslocCheck
                 {
                     // x lies left of y on the transcript, both in sense orientation.
                     int x = pairInfo.readID1, y = -pairInfo.readID2;
-                    if (paras.StrainSpecType == 2)
+                    if (paras.StrandSpecType == 2)
                     {
                         x = pairInfo.readID2;
                         y = -pairInfo.readID1;

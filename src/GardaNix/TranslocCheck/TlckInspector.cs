@@ -100,7 +100,7 @@ namespace GardaNix.TranslocCheck
 		public void OutputSingle()
 		{
 			writer.WriteLine("Filtered {0} candidates from {1} translocated contigs", listChimericContig.Count, dh.listSeqTransloc.Count);
-			int nAssCnt = 0, nPepCnt = 0;
+			int nAssCnt = 0, nTlocCnt = 0;
 			foreach (ChimericContig ctg in listChimericContig)
 			{
 				TranslocInfo tlci=ctg.translocInfo;
@@ -121,7 +121,7 @@ namespace GardaNix.TranslocCheck
 				// The copies of the reads that cross the junction; GetReadTranslocCount also
 				// refills listFoundReadsFiltered, whose AF/RD records below are written once per
 				// copy, so this must match them.
-				nPepCnt += ctg.GetReadTranslocCount();
+				nTlocCnt += ctg.GetReadTranslocCount();
 			}
 
 			int total=listChimericContig.Count;
@@ -171,7 +171,7 @@ namespace GardaNix.TranslocCheck
 			awriter.Close();
 
 			awriter = new SimpleAceWriter(paras.strAceTranslocPath);
-			awriter.WriteRecordAS(total,nPepCnt);
+			awriter.WriteRecordAS(total,nTlocCnt);
 			for (int i=0; i<total; i++)
 			{
 				ChimericContig ctg = listChimericContig[i];
@@ -208,7 +208,7 @@ namespace GardaNix.TranslocCheck
 		public void OutputPair()
 		{
 			writer.WriteLine("Filtered {0} candidates from {1} translocated contigs", listChimericContig.Count, dh.listSeqTransloc.Count);
-			int nAssCnt = 0, nPepCnt = 0;
+			int nAssCnt = 0, nTlocCnt = 0;
 			foreach (ChimericContig ctg in listChimericContig)
 			{
 				TranslocInfo tlci=ctg.translocInfo;
@@ -226,7 +226,7 @@ namespace GardaNix.TranslocCheck
 				writer.WriteChimericSpace();
 
 				nAssCnt += ctg.GetPairCount();
-				nPepCnt += ctg.GetPairTranslocCount();
+				nTlocCnt += ctg.GetPairTranslocCount();
 			}
 
 			int total=listChimericContig.Count;
@@ -271,7 +271,7 @@ namespace GardaNix.TranslocCheck
 			awriter.Close();
 
 			awriter = new SimpleAceWriter(paras.strAceTranslocPath);
-			awriter.WriteRecordAS(total,nPepCnt * 2);
+			awriter.WriteRecordAS(total,nTlocCnt * 2);
 			for (int i=0; i<total; i++)
 			{
 				ChimericContig ctg = listChimericContig[i];
