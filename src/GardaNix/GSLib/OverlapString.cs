@@ -1589,7 +1589,7 @@ namespace GardaNix.GSLib
             for (int i = 0; i < Len; i++)
             {
                 bs.Add(sb.Value);
-                sb = sb.Next;;
+                sb = sb.Next;
             }
             return bs;
         }
@@ -1600,7 +1600,7 @@ namespace GardaNix.GSLib
             for (int i = 0; i < Len; i++)
             {
                 bs.Add(sb.Value);
-                sb = sb.Previous;;
+                sb = sb.Previous;
             }
             return bs;
         }

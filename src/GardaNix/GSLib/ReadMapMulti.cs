@@ -51,10 +51,6 @@ namespace GardaNix.GSLib
                 serialNo = ++Serial;
                 PutSerialNo(cluster, codedStr, serialNo);
             }
-            else
-            {
-                Console.Write("");
-            }
             if (selfCompare < 0)
             {
                 return -serialNo;
@@ -165,7 +161,6 @@ namespace GardaNix.GSLib
                 #region GetIndex
                 foreach (KeyValuePair<string, int> kvp in mapReadSerial[i] )
                 {
-                    string codedStr = kvp.Key;
                     int serialNo = kvp.Value;
                     readSetMem.PutRead(serialNo, kvp.Key.ToCharArray());
                 }
@@ -176,7 +171,6 @@ namespace GardaNix.GSLib
 
         public void Close()
         {
-            ;
         }
     }
 }

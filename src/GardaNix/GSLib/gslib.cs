@@ -439,7 +439,7 @@ namespace GardaNix.GSLib
 
 		// write and sync underlying stream, nothing is done in this time
 		public void Sync()
-		{ ; }
+		{ }
 
 		// implements IReadSet
 		public SeqRead this [int index]
@@ -518,7 +518,7 @@ namespace GardaNix.GSLib
 		public PairMap( bool bIsDirectional )
 		{
 			this.bIsDirectional = bIsDirectional;
-			this.ClusterNum = (int)0x0100;
+			this.ClusterNum = 0x0100;
 			// 0x0100 is 256, one dictionary for each value GetCluster can return from its two
 			// 4-bit parts.
 			mapPair = new Dictionary<string, PairInfo> [ ClusterNum ];
@@ -564,7 +564,7 @@ namespace GardaNix.GSLib
 			else			uRd2 = (uint) ( 0x00000000ffffffff + (long)rd2 );
 			// The low 4 bits of the first ID form the high nibble and those of the second the low
 			// nibble: rd1 18 (0x12) and rd2 5 give 2*16+5 = 37.
-			int cluster= (int)((uRd1 & (uint)0x0f) << 4)  + (int) (uRd2 & (uint)0x0f);
+			int cluster= (int)((uRd1 & 0x0f) << 4)  + (int) (uRd2 & 0x0f);
 			return cluster;
 		}
 
@@ -669,10 +669,10 @@ namespace GardaNix.GSLib
 			else			uRd2 = (uint) ( 4294967295L + (long)rd2 );
 			string encodeString = new string 
 							( new char [] { 
-								(char) ( ( uRd1 >> 18 ) + (uint)32),
-								(char) ( ( (uRd1 & (uint)262128) >> 4 ) + (uint)32),
-								(char) ( ( uRd2 >> 18 ) + (uint)32),
-								(char) ( ( (uRd2 & (uint)262128) >> 4 ) + (uint)32) 
+								(char) ( ( uRd1 >> 18 ) + 32),
+								(char) ( ( (uRd1 & 262128) >> 4 ) + 32),
+								(char) ( ( uRd2 >> 18 ) + 32),
+								(char) ( ( (uRd2 & 262128) >> 4 ) + 32) 
 							} );
 			return encodeString;
 		}
@@ -688,15 +688,15 @@ namespace GardaNix.GSLib
 			else			uRd2 = (uint) ( 4294967295L + (long)rd2 );
 			// Repeats the GetCluster and GetEncodedString steps inline, so the result equals
 			// GetPairInfo(rd1, rd2) != null.
-			int clusterNo = (int)((uRd1 & (uint)0x0f) << 4)  + (int) (uRd2 & (uint)0x0f);
+			int clusterNo = (int)((uRd1 & 0x0f) << 4)  + (int) (uRd2 & 0x0f);
 			
 			// Get mapping from rd1, rd2 to 4-letter pair mapping
 			string pairStr = new string 
 							( new char [] { 
-								(char) ( ( uRd1 >> 18 ) + (uint)32),
-								(char) ( ( (uRd1 & (uint)262128) >> 4 ) + (uint)32),
-								(char) ( ( uRd2 >> 18 ) + (uint)32),
-								(char) ( ( (uRd2 & (uint)262128) >> 4 ) + (uint)32) 
+								(char) ( ( uRd1 >> 18 ) + 32),
+								(char) ( ( (uRd1 & 262128) >> 4 ) + 32),
+								(char) ( ( uRd2 >> 18 ) + 32),
+								(char) ( ( (uRd2 & 262128) >> 4 ) + 32) 
 							} );
 			PairInfo pairNo = MapTo ( clusterNo, pairStr );
 			if ( pairNo != null ) return true;

@@ -53,7 +53,7 @@ namespace GardaNix.TranslocCheck
         /// </summary>
         public List<ReadLocCount> listFoundReadsFiltered = new List<ReadLocCount>();
 
-        GardaNix.GSLib.ReadCache readCache;
+        ReadCache readCache;
 
         public TranslocInfo translocInfo;
 
@@ -141,7 +141,7 @@ namespace GardaNix.TranslocCheck
         {
             this.dh = dh;
             this.paras = paras;
-            readCache = readCache = new ReadCache(dh.readSet);
+            readCache = new ReadCache(dh.readSet);
             this.translocInfo = translocInfo;
             this.contigSequence = contigSequence;
             // The path coordinates are 1-based and inclusive. For example, Path1From 101 and
@@ -483,14 +483,10 @@ namespace GardaNix.TranslocCheck
             int chimericReadLengthLeft = 0;
             int chimericReadLengthRight = 0;
             int chimericReadLength = 0;
-            int pairLen;
             int pairLenLeft;
             int pairLenRight;
             foreach (ReadPairPosition item in listFoundPairs)
             {
-                pairLen = readCache.GetRead(item.readID1).Length;
-                pairLen = readCache.GetRead(item.readID2).Length;
-
                 if (item.position1 <= strLeftTranscript.Length)
                 {//left side pairs
                     if (item.position1 + item.pairLength <= strLeftTranscript.Length)

@@ -661,7 +661,7 @@ namespace GardaNix.TranslocCheck
         {
             int insertLen = readLen + (int)distCounter.averageDi;
             double diStdDev = Math.Sqrt(distCounter.varianceDi);
-            int insertVar = (int)(((double)diStdDev) * 3.2906);
+            int insertVar = (int)(diStdDev * 3.2906);
             maxInsertLen = insertLen + insertVar;
             minInsertLen = insertLen - insertVar;
         }

@@ -74,8 +74,6 @@ namespace GardaNix.TranslocCheck
 							int n = ctg.GetReadTranslocCount();
 							if (n<100 && n>0) 
 								listChimericContig.Add(ctg);
-							else 
-								Console.Write("");
 						}
 						else if (ctg.CheckChimeric())
 						{

@@ -136,7 +136,7 @@ namespace GardaNix.TranslocCheck
             string strStat;
             if (nContigNo > 0)
                 strStat = string.Format("Contigs={0},Bases={1},Avg={2},N50({3})={4},Max({5})={6},Min({7})={8}", nContigNo, nTotalContigBases, nTotalContigBases / nContigNo
-                            , nHalfContigNo+1 , (int)(listContigSize[nHalfContigNo]), nBiggestContig, nBiggestLen, nSmallestContig, nSmallestLen);
+                            , nHalfContigNo+1 , listContigSize[nHalfContigNo], nBiggestContig, nBiggestLen, nSmallestContig, nSmallestLen);
             else
                 strStat = "No results";
             return strStat;

@@ -28,7 +28,6 @@ namespace GardaNix.TranslocCheck
 
             if (bLog)
             {
-                DateTime t0 = System.DateTime.Now;
                 // The log is named after assemblyName with ".log" appended, relative to the
                 // current directory, and is replaced on each run.
                 logWriter = new StreamWriter(paras.assemblyName + ".log");
