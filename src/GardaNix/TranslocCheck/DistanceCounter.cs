@@ -24,7 +24,7 @@ namespace GardaNix.TranslocCheck
 
         public DistanceCounter(int distance, int num)
         {
-            double d = (double)distance;
+            double d = distance;
             numDi = numDummyDi = num;
             sumDi = sumDummyDi = d * num;
             sumDiDi = sumDummyDiDi = d * d * num;
@@ -36,7 +36,7 @@ namespace GardaNix.TranslocCheck
         /// </summary>
         public void Dummy(int distance,int num)
         {
-            double d = (double)distance;
+            double d = distance;
             numDi = numDummyDi = num;
             sumDi = sumDummyDi = d * num;
             sumDiDi = sumDummyDiDi = d * d * num;
@@ -53,7 +53,7 @@ namespace GardaNix.TranslocCheck
         public void Add(int distance)
         {
             ++numDi;
-            double d = (double)distance;
+            double d = distance;
             sumDi += d;
             sumDiDi += d * d;
             if (maxDi < distance) maxDi = distance;
@@ -112,7 +112,7 @@ namespace GardaNix.TranslocCheck
                     double average = sumDi / numDi;
                     // Population variance as mean of squares minus square of mean, e.g. values 2
                     // and 4 give 10 minus 9, which is 1.
-                    return (sumDiDi / (double)numDi - average * average);
+                    return (sumDiDi / numDi - average * average);
                 }
           
              }
